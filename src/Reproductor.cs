@@ -45,7 +45,7 @@ public class Reproductor : MonoBehaviour
         }
     }
 
-    public void ReproducirAudioPitch(int NumAudio, float volumen, float pitch)
+    public void ReproducirAudioPitch(int NumAudio, float volumen, float pitch = 1)
     {
         if (!Activado)
         {
@@ -64,7 +64,7 @@ public class Reproductor : MonoBehaviour
     /// Plays through the shared persistent source, so the sound continues when this object is
     /// destroyed or its own source is muted.
     /// </summary>
-    public void ReproducirEnUniversal(int NumAudio, float volumen, bool detenerOtro)
+    public void ReproducirEnUniversal(int NumAudio, float volumen, bool detenerOtro = false)
     {
         if (Source == null) { Source = GetComponent<AudioSource>(); }
         if (detenerOtro)
