@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The stand-in and ScriptStatic are static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the example the way a person does: a fresh start, then typed command lines.
+/// </summary>
+static class Partida
+{
+    /// <summary>
+    /// Starts the game on the menu with no prefs file; the saved values given are there already,
+    /// as if an earlier run had saved them.
+    /// </summary>
+    public static void Nueva(params string[] desbloqueos)
+    {
+        Consola.Iniciar(null);
+        foreach (string clave in desbloqueos) PlayerPrefs.SetInt(clave, 1);
+    }
+
+    /// <summary>
+    /// Runs the lines and returns what they printed.
+    /// </summary>
+    public static string Correr(params string[] lineas)
+    {
+        TextWriter antes = Console.Out;
+        var salida = new StringWriter();
+        Console.SetOut(salida);
+        try
+        {
+            foreach (string linea in lineas) Consola.Ejecutar(linea);
+        }
+        finally
+        {
+            Console.SetOut(antes);
+        }
+        return salida.ToString();
+    }
+
+    public static List<GameObject> Todos(string nombre) => EngineHost.Objects.Where(g => g.name == nombre).ToList();
+
+    public static GameObject Uno(string nombre) => Todos(nombre).LastOrDefault();
+
+    /// <summary>
+    /// The command lines that point at a world position with the default screen and camera:
+    /// screen (960, 540) is world (0, 0) and one world unit is 108 pixels.
+    /// </summary>
+    public static string Raton(float x, float y)
+        => FormattableString.Invariant($"mouse {960 + x * 108} {540 + y * 108}");
+}
