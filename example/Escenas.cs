@@ -154,7 +154,7 @@ public static class Escenas
         {
             GameObject bone = Objeto("bone_" + i, Cuerda.transform);
             bone.tag = "Hueso Cuerda";
-            bone.transform.localPosition = new Vector3(-1.25f + 0.5f * (i - 1), 0, 0);
+            bone.transform.localPosition = new Vector3(0.5f * (i - 1), 0, 0);
             bone.AddComponent<CircleCollider2D>().radius = 0.2f;
             var rb = bone.AddComponent<Rigidbody2D>();
             bone.AddComponent<AudioHuesosCuerda>();
@@ -408,9 +408,9 @@ public static class Escenas
         GameObject zonaBorrar = Oculto("ZonaBorrar", menuPausa.transform);
         teclas.ZonaBorrar = zonaBorrar;
         zonaBorrar.AddComponent<ParpadearAlgo>().Objeto = Texto("Enter", zonaBorrar.transform, "Enter").gameObject;
-        Boton("Borrar", zonaBorrar.transform, teclas.BorrarTodoProgreso, "Erase", "Borrar");
+        Boton("Borrar", zonaBorrar.transform, teclas.BorrarTodoProgreso);
         var activar = canvas.AddComponent<ActivarDesactivar>();
-        Boton("Cancelar", zonaBorrar.transform, activar.CerrarObjeto, "Cancel", "Cancelar");
+        Boton("Cancelar", zonaBorrar.transform, activar.CerrarObjeto);
         Idiomas(zonaBorrar, "Erase all progress?", "¿Borrar todo el progreso?");
         activar.Objeto = zonaBorrar;
         activar.Pista = col.PistaGeneral;

@@ -52,4 +52,12 @@ static class Partida
     /// </summary>
     public static string Raton(float x, float y)
         => FormattableString.Invariant($"mouse {960 + x * 108} {540 + y * 108}");
+
+    /// <summary>
+    /// A click of button B (0 left, 1 right) at a world position: press for one frame, then let go.
+    /// </summary>
+    public static string[] Clic(float x, float y, int boton = 0)
+        => new[] { Raton(x, y), $"hold {boton}", "frames 1", $"release {boton}", "frames 1" };
+
+    public static T Componente<T>(string nombre) => Uno(nombre).GetComponent<T>();
 }
