@@ -59,5 +59,14 @@ static class Partida
     public static string[] Clic(float x, float y, int boton = 0)
         => new[] { Raton(x, y), $"hold {boton}", "frames 1", $"release {boton}", "frames 1" };
 
+    public static GameObject Hijo(GameObject padre, string nombre)
+    {
+        for (int i = 0; i < padre.transform.childCount; i++)
+        {
+            if (padre.transform.GetChild(i).name == nombre) return padre.transform.GetChild(i).gameObject;
+        }
+        return null;
+    }
+
     public static T Componente<T>(string nombre) => Uno(nombre).GetComponent<T>();
 }

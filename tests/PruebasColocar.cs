@@ -162,7 +162,7 @@ public class PruebasColocar
         Assert.Single(ScriptStatic.scripStatic.Aguas);
         Partida.Correr("click BorrarTodo", "frames 2");
         Assert.Empty(Partida.Todos("Pelota(Clone)"));
-        Assert.Empty(Partida.Todos("Agua").Where(g => g.GetComponent<SpriteShapeAgua>() != null));
+        Assert.DoesNotContain(Partida.Todos("Agua"), g => g.GetComponent<SpriteShapeAgua>() != null);
         Assert.Empty(ScriptStatic.scripStatic.Aguas);
         Assert.Single(Partida.Todos("ScriptStatic"));
     }
