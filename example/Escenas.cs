@@ -242,12 +242,16 @@ public static class Escenas
         empezar.AudioPlay = new AudioClip("Empezar");
     }
 
-    static GameObject Pared(string nombre, Transform padre, bool vertical)
+    /// <summary>
+    /// A wall whose collider lies wholly outside the square's edge, where GUIScript puts the
+    /// wall: 2 units thick, so fast bodies meet it.
+    /// </summary>
+    static GameObject Pared(string nombre, Transform padre, Vector2 afuera)
     {
         GameObject g = Objeto(nombre, padre);
         g.tag = "Paredes";
-        g.AddComponent<BoxCollider2D>();
-        g.transform.localScale = vertical ? new Vector3(0.2f, 25, 1) : new Vector3(25, 0.2f, 1);
+        g.AddComponent<BoxCollider2D>().offset = afuera * 0.5f;
+        g.transform.localScale = afuera.x != 0 ? new Vector3(2, 25, 1) : new Vector3(25, 2, 1);
         return g;
     }
 
@@ -293,10 +297,10 @@ public static class Escenas
         arrastrar.ScriptParaCuerda = ScriptAlRomper;
         GameObject paredes = Objeto("Paredes", raiz.transform);
         arrastrar.Paredes = paredes;
-        st.ParedDer = Pared("ParedDer", paredes.transform, true);
-        st.ParedIzq = Pared("ParedIzq", paredes.transform, true);
-        st.Techo = Pared("Techo", paredes.transform, false);
-        st.Suelo = Pared("Suelo", paredes.transform, false);
+        st.ParedDer = Pared("ParedDer", paredes.transform, new Vector2(1, 0));
+        st.ParedIzq = Pared("ParedIzq", paredes.transform, new Vector2(-1, 0));
+        st.Techo = Pared("Techo", paredes.transform, new Vector2(0, 1));
+        st.Suelo = Pared("Suelo", paredes.transform, new Vector2(0, -1));
 
         GameObject canvas = Objeto("Canvas", raiz.transform, true);
         var gui = canvas.AddComponent<GUIScript>();
