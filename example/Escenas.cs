@@ -18,11 +18,17 @@ public static class Escenas
     public static void Registrar()
     {
         CrearPrefabs();
-        EngineHost.RegisterScene(0, "Menu", Menu);
-        EngineHost.RegisterScene(1, "ZonaBlanca", Zona);
-        EngineHost.RegisterScene(2, "ZonaNegra", Zona);
-        EngineHost.RegisterScene(3, "Pruebas", Pruebas);
+        Escena(0, "Menu", Menu);
+        Escena(1, "ZonaBlanca", Zona);
+        Escena(2, "ZonaNegra", Zona);
+        Escena(3, "Pruebas", Pruebas);
     }
+
+    static void Escena(int indice, string nombre, System.Action construir) => EngineHost.RegisterScene(indice, nombre, () =>
+    {
+        System.Console.WriteLine($"scene {indice} {nombre}");
+        construir();
+    });
 
     static GameObject Objeto(string nombre, Transform padre = null, bool ui = false)
     {

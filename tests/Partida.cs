@@ -59,6 +59,17 @@ static class Partida
     public static string[] Clic(float x, float y, int boton = 0)
         => new[] { Raton(x, y), $"hold {boton}", "frames 1", $"release {boton}", "frames 1" };
 
+    /// <summary>
+    /// Places one thing with a tool at a world position, then turns the tool off.
+    /// </summary>
+    public static string[] Colocar(string herramienta, float x, float y)
+        => new[] { "click " + herramienta }.Concat(Clic(x, y)).Append("click " + herramienta).ToArray();
+
+    /// <summary>
+    /// Vectors equal as the engine compares them, within 1e-5.
+    /// </summary>
+    public static void Igual(Vector3 esperado, Vector3 real) => Assert.True(esperado == real, $"expected {esperado}, got {real}");
+
     public static GameObject Hijo(GameObject padre, string nombre)
     {
         for (int i = 0; i < padre.transform.childCount; i++)

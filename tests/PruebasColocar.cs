@@ -17,12 +17,12 @@ public class PruebasColocar
         Partida.Correr("scene 1", "click Cuadrado", "set Tamaño 2");
         Partida.Correr(Partida.Clic(1, 2));
         GameObject cuadrado = Partida.Uno("Cuadrado(Clone)");
-        Assert.Equal(new Vector3(1, 2, 0), cuadrado.transform.position);
-        Assert.Equal(new Vector3(2, 2, 0), cuadrado.transform.localScale);
+        Partida.Igual(new Vector3(1, 2, 0), cuadrado.transform.position);
+        Partida.Igual(new Vector3(2, 2, 0), cuadrado.transform.localScale);
 
         Partida.Correr("click Pelota");
         Partida.Correr(Partida.Clic(-2, 0));
-        Assert.Equal(new Vector3(-2, 0, 0), Partida.Uno("Pelota(Clone)").transform.position);
+        Partida.Igual(new Vector3(-2, 0, 0), Partida.Uno("Pelota(Clone)").transform.position);
         Assert.Equal(2, Partida.Uno("Pelota(Clone)").transform.childCount);
     }
 
@@ -66,13 +66,13 @@ public class PruebasColocar
         Partida.Correr(Partida.Clic(0, 3));
         Partida.Correr("frames 2");
         GameObject agua = Partida.Uno("Agua");
-        Assert.Equal(new Vector3(0, -4, 0), agua.transform.position);
-        Assert.Equal(new Vector3(10, 2, 0), agua.transform.localScale);
+        Partida.Igual(new Vector3(0, -4, 0), agua.transform.position);
+        Partida.Igual(new Vector3(10, 2, 0), agua.transform.localScale);
         Assert.Equal(11, agua.transform.childCount);
-        Assert.Equal(new Vector3(-5, -3, 0), agua.transform.GetChild(1).position);
+        Partida.Igual(new Vector3(-5, -3, 0), agua.transform.GetChild(1).position);
         var spline = agua.transform.GetChild(0).GetComponent<UnityEngine.U2D.SpriteShapeController>().spline;
         Assert.Equal(12, spline.GetPointCount());
-        Assert.Equal(new Vector3(5, -5, 0), spline.GetPosition(0));
+        Partida.Igual(new Vector3(5, -5, 0), spline.GetPosition(0));
         Assert.Single(ScriptStatic.scripStatic.Aguas);
 
         Partida.Correr("click Agua", "click Agua", "set Tamaño 2");

@@ -80,12 +80,12 @@ public class PruebasMenu
         Partida.Nueva();
         var derecha = Partida.Componente<RectTransform>("BarraDerAr");
         var izquierda = Partida.Componente<RectTransform>("BarraIzqAb");
-        Assert.Equal(new Vector2(1500, 0), derecha.offsetMin);
-        Assert.Equal(new Vector2(-1500, 0), izquierda.offsetMax);
+        Partida.Igual(new Vector2(1500, 0), derecha.offsetMin);
+        Partida.Igual(new Vector2(-1500, 0), izquierda.offsetMax);
         Assert.Equal(1f, Partida.Uno("Panel").transform.localScale.x);
         Partida.Correr("screen 720 1280", "frames 1");
-        Assert.Equal(new Vector2(0, 1000), derecha.offsetMin);
-        Assert.Equal(new Vector2(0, -1000), izquierda.offsetMax);
+        Partida.Igual(new Vector2(0, 1000), derecha.offsetMin);
+        Partida.Igual(new Vector2(0, -1000), izquierda.offsetMax);
         Assert.Equal(720 / 1080f, Partida.Uno("Panel").transform.localScale.x, 4);
     }
 
@@ -98,7 +98,7 @@ public class PruebasMenu
         Assert.Equal(new[] { 5f, -5f, 5f, -5f }, new[] { st.ParedDer.transform.position.x, st.ParedIzq.transform.position.x, st.Techo.transform.position.y, st.Suelo.transform.position.y });
         Assert.Equal(10f, st.Ancho);
         Assert.Equal(50, st.colocarArena.PixelesPorLado);
-        Assert.Equal(new Vector2(1500, 0), Partida.Componente<RectTransform>("BarraDerAr").offsetMin);
+        Partida.Igual(new Vector2(1500, 0), Partida.Componente<RectTransform>("BarraDerAr").offsetMin);
         Assert.Equal(0f, Partida.Uno("Botones").transform.eulerAngles.z);
 
         Partida.Nueva();

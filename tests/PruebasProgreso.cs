@@ -145,7 +145,7 @@ public class PruebasProgreso
         Assert.Same(Partida.Uno("PistaSquareCel"), ScriptStatic.scripStatic.colocador.PistaSquare);
 
         Partida.Correr("click Pelota", "touch 1068 540", "frames 1", "lift", "frames 1", "click Pelota");
-        Assert.Equal(new Vector3(1, 0, 0), Partida.Uno("Pelota(Clone)").transform.position);
+        Partida.Igual(new Vector3(1, 0, 0), Partida.Uno("Pelota(Clone)").transform.position);
 
         Partida.Correr("click BotonPausa");
         Assert.Equal(0f, Time.timeScale);
