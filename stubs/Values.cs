@@ -185,7 +185,7 @@ namespace UnityEngine
         /// Integers leave out max; floats may reach it.
         /// </summary>
         public static int Range(int min, int max) => max <= min ? min : generador.Next(min, max);
-        public static float Range(float min, float max) => min + (float)generador.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + (float)(generador.Next(0, 1000001) / 1000000.0) * (max - min);
     }
 
     [AttributeUsage(AttributeTargets.Field)]
