@@ -255,7 +255,7 @@ namespace UnityEngine
             set => rotLocal = padre is null ? value : padre.rotation.Inversa * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => padre is null ? escLocal : Vector3.Scale(padre.lossyScale, escLocal);
         public int childCount => hijos.Count;
 

@@ -137,7 +137,9 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
+        /// <summary>
+        /// Always orthographic: half the height of the view in world units.
+        /// </summary>
         public float orthographicSize = 5;
 
         /// <summary>

@@ -82,8 +82,6 @@ namespace UnityEngine
             return Eje(0, 1, 0, y) * Eje(1, 0, 0, x) * Eje(0, 0, 1, z);
         }
 
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-
         static Quaternion Eje(float ax, float ay, float az, float grados)
         {
             double m = grados * Math.PI / 360;
@@ -158,8 +156,6 @@ namespace UnityEngine
         public Vector3 max;
 
         public Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
-
-        public Vector3 center => (min + max) / 2;
     }
 
     public static class Mathf

@@ -124,27 +124,23 @@ public class PruebasArena
     }
 
     /// <summary>
-    /// A grain on the floor under a square that is pushed down onto it at the given speed.
+    /// A grain on the floor under a square that is pushed down onto it at the given speed; gives
+    /// the grain's cell afterwards and what the frames printed.
     /// </summary>
-    static int Golpear(float velocidad)
+    static (int celda, string salida) Golpear(float velocidad)
     {
         Partida.Nueva("Dust");
         Partida.Correr("scene 1");
         Pintar(1, (0.05f, -4.95f));
         Partida.Correr(Partida.Colocar("Cuadrado", 0.1f, -3.3f));
-        Partida.Correr("frames 12", $"push Cuadrado(Clone) 0 {-velocidad}", "frames 20");
-        return int.Parse(Granos().Single());
+        string salida = Partida.Correr("frames 12", $"push Cuadrado(Clone) 0 {-velocidad}", "frames 20");
+        return (int.Parse(Granos().Single()), salida);
     }
 
     [Fact]
     public void UnGolpeFuerteEmpujaElGranoHaciaArribaConSonido()
     {
-        Partida.Nueva("Dust");
-        Partida.Correr("scene 1");
-        Pintar(1, (0.05f, -4.95f));
-        Partida.Correr(Partida.Colocar("Cuadrado", 0.1f, -3.3f));
-        string salida = Partida.Correr("frames 12", "push Cuadrado(Clone) 0 -12", "frames 20");
-        int celda = int.Parse(Granos().Single());
+        var (celda, salida) = Golpear(12);
         Assert.True(celda / 50 >= 1, "the grain was pushed up a row or more");
         Assert.Contains("sound Arena: DustGolpe", salida);
     }
@@ -152,8 +148,8 @@ public class PruebasArena
     [Fact]
     public void LosUmbralesDeEmpujeVanPorVelocidad()
     {
-        Assert.Equal(26, Golpear(7));
-        Assert.Equal(25, Golpear(3));
+        Assert.Equal(26, Golpear(7).celda);
+        Assert.Equal(25, Golpear(3).celda);
     }
 
     [Fact]
