@@ -149,9 +149,9 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject g in EngineHost.Objects)
+                foreach (GameObject g in EngineHost.objetos)
                 {
-                    if (g.tag == "MainCamera" && g.activeInHierarchy)
+                    if (!g.destruido && g.tag == "MainCamera" && g.activeInHierarchy && !EngineHost.EsAsset(g))
                     {
                         Camera c = g.GetComponent<Camera>();
                         if (c != null && c.enabled) return c;
