@@ -177,8 +177,6 @@ namespace UnityEngine
         static bool Activo(Collider2D c)
             => !c.destruido && c.enabled && c.gameObject.activeInHierarchy && !EngineHost.EsAsset(c.gameObject);
 
-        static Bounds Limites(Collider2D c) => c.bounds;
-
         /// <summary>
         /// The most recently created collider that holds the point, or null.
         /// </summary>
@@ -187,33 +185,21 @@ namespace UnityEngine
             for (int i = EngineHost.colliders.Count - 1; i >= 0; i--)
             {
                 Collider2D c = EngineHost.colliders[i];
-                if (Activo(c) && Contiene(c, point)) return c;
+                if (Activo(c) && c.OverlapPoint(point)) return c;
             }
             return null;
         }
 
-        static bool Contiene(Collider2D c, Vector2 p)
-        {
-            if (!(c is PuntosCollider2D)) return c.OverlapPoint(p);
-            Bounds b = Limites(c);
-            return p.x >= b.min.x && p.x <= b.max.x && p.y >= b.min.y && p.y <= b.max.y;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point) => Buscar(c => Contiene(c, point));
+        public static Collider2D[] OverlapPointAll(Vector2 point) => Buscar(c => c.OverlapPoint(point));
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
-            => Buscar(c =>
-            {
-                Bounds b = Limites(c);
-                var cerca = new Vector2(Mathf.Clamp(point.x, b.min.x, b.max.x), Mathf.Clamp(point.y, b.min.y, b.max.y));
-                return Vector2.Distance(cerca, point) <= radius;
-            });
+            => Buscar(c => Vector2.Distance(c.ClosestPoint(point), point) <= radius);
 
         /// <summary>
         /// The angle is ignored.
         /// </summary>
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle)
-            => Buscar(c => Solapan(Limites(c), new Bounds(point - size / 2, point + size / 2), 0));
+            => Buscar(c => Solapan(c.bounds, new Bounds(point - size / 2, point + size / 2), 0));
 
         static Collider2D[] Buscar(Func<Collider2D, bool> condicion)
         {
@@ -252,7 +238,7 @@ namespace UnityEngine
             var celdas = new Dictionary<long, List<int>>();
             for (int i = 0; i < activos.Count; i++)
             {
-                limites[i] = Limites(activos[i]);
+                limites[i] = activos[i].bounds;
                 cuerposDe[i] = activos[i].Cuerpo();
                 int x0 = Celda(limites[i].min.x), x1 = Celda(limites[i].max.x);
                 int y0 = Celda(limites[i].min.y), y1 = Celda(limites[i].max.y);
@@ -306,7 +292,7 @@ namespace UnityEngine
                 EngineHost.MensajeObjeto(par.b.gameObject, "OnTrigger" + fase + "2D", par.a);
                 return;
             }
-            Bounds la = Limites(par.a), lb = Limites(par.b);
+            Bounds la = par.a.bounds, lb = par.b.bounds;
             var punto = new Vector2((Math.Max(la.min.x, lb.min.x) + Math.Min(la.max.x, lb.max.x)) / 2,
                 (Math.Max(la.min.y, lb.min.y) + Math.Min(la.max.y, lb.max.y)) / 2);
             EngineHost.MensajeObjeto(par.a.gameObject, "OnCollision" + fase + "2D", Choque(par.b, punto));
