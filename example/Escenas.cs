@@ -133,6 +133,7 @@ public static class Escenas
         GameObject hueso = Objeto("Hueso", Pelota.transform);
         hueso.tag = "Hueso Centro";
         hueso.AddComponent<CircleCollider2D>();
+        hueso.AddComponent<Rigidbody2D>();
         GameObject centro = Objeto("Centro", Pelota.transform);
         centro.tag = "Hueso Centro";
         centro.AddComponent<Rigidbody2D>();

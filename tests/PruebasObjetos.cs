@@ -18,9 +18,9 @@ public class PruebasObjetos
         Partida.Nueva();
         Partida.Correr("scene 1");
         Partida.Correr(Partida.Colocar("Pelota", 0, 0));
-        Partida.Correr(Partida.Raton(0, 0), "hold 0", "frames 2");
+        Partida.Correr(Partida.Raton(0.33f, 0), "hold 0", "frames 2");
         GameObject agarre = Uno("Agarre(Clone)");
-        Assert.Same(Uno("Centro").GetComponent<Rigidbody2D>(), agarre.GetComponent<HingeJoint2D>().connectedBody);
+        Assert.Equal("Hueso", agarre.GetComponent<HingeJoint2D>().connectedBody?.name);
         Assert.Null(agarre.GetComponent<RomperAgarreAire>());
         Partida.Correr(Partida.Raton(0.1f, 0), "frames 2");
         Partida.Igual(new Vector3(0.1f, 0, 0), agarre.transform.position);
@@ -63,10 +63,10 @@ public class PruebasObjetos
     {
         Partida.Nueva("Rope");
         Partida.Correr("scene 1");
-        Partida.Correr(Partida.Colocar("Cuadrado", 2, 2));
+        Partida.Correr(Partida.Colocar("Pelota", 2, 2));
         Partida.Correr(Partida.Colocar("Cuerda", 0, 0));
         Partida.Correr(Partida.Raton(0, 0), "hold 0", "frames 2", Partida.Raton(2, 2), "frames 1", "hold 1", "frames 1", "release 1", "release 0", "frames 1");
-        Assert.Same(Uno("Cuadrado(Clone)").GetComponent<Rigidbody2D>(), Juntas("bone_1").Single().connectedBody);
+        Assert.Equal("Hueso", Juntas("bone_1").Single().connectedBody?.name);
         Assert.NotNull(Uno("bone_1").GetComponent<AlRomper>());
 
         Partida.Correr("frames 60", Partida.Raton(0, 0), "hold 1", "frames 1", "release 1", "frames 1");
