@@ -204,9 +204,9 @@ public class GUIScript : MonoBehaviour
             return;
         }
 
-        // A square screen has no strips; the offset spans the whole screen and the bars collapse.
+        // A square screen has no strips; the offset is the bottom-right corner and the bars collapse.
         LadoCuadrado = ancho;
-        OffsetRectangulo = new Vector2(ancho, alto);
+        OffsetRectangulo = new Vector2(ancho, 0);
         offset = 0;
     }
 

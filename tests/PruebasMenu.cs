@@ -109,5 +109,10 @@ public class PruebasMenu
         Assert.Equal(28, st.colocarArena.PixelesPorLado);
         Assert.Equal(90f, Partida.Uno("Botones").transform.eulerAngles.z, 3);
         Assert.Equal(0f, Partida.Uno("Pelota").transform.eulerAngles.z, 3);
+
+        Partida.Nueva();
+        Partida.Correr("screen 1000 1000", "scene 1");
+        st = ScriptStatic.scripStatic;
+        Assert.Equal(new[] { 5f, -5f, 5f, -5f }, new[] { st.ParedDer.transform.position.x, st.ParedIzq.transform.position.x, st.Techo.transform.position.y, st.Suelo.transform.position.y });
     }
 }
