@@ -156,8 +156,8 @@ public class CuadradoPadreMecanicas : MonoBehaviour
             sizeCam = .15f;
         }
 
-        // Search radius follows the first child's local x position, enlarged on phones.
-        Collider2D[] colliders = Physics2D.OverlapCircleAll(posicion, transform.GetChild(0).localPosition.x * sizeCam);
+        // Search radius follows the first child's size, enlarged on phones.
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(posicion, transform.GetChild(0).localScale.x * sizeCam);
 
         foreach (Collider2D col in colliders)
         {

@@ -210,17 +210,17 @@ public class PruebasObjetos
     {
         Partida.Nueva();
         Partida.Correr("scene 1");
-        foreach (var (x, y) in new[] { (0f, 0f), (1f, 0f), (0f, 1f), (1f, 1f) }) Partida.Correr(Partida.Colocar("Cuadrado", x, y));
-        foreach (var (x, y) in new[] { (1f, 0f), (0f, 1f), (1f, 1f) }) Partida.Correr(ClicDerecho(x, y));
+        foreach (var (x, y) in new[] { (-3f, 0f), (-2f, 0f), (-3f, 1f), (-2f, 1f) }) Partida.Correr(Partida.Colocar("Cuadrado", x, y));
+        foreach (var (x, y) in new[] { (-2f, 0f), (-3f, 1f), (-2f, 1f) }) Partida.Correr(ClicDerecho(x, y));
         GameObject grande = Partida.Todos("Cuadrado(Clone)").Single();
         Partida.Igual(new Vector3(2, 2, 0), grande.transform.localScale);
-        Partida.Igual(new Vector3(0.5f, 0.5f, 0), grande.transform.position);
+        Partida.Igual(new Vector3(-2.5f, 0.5f, 0), grande.transform.position);
         Assert.Equal(1, PlayerPrefs.GetInt("SquareSize"));
 
         Partida.Nueva();
         Partida.Correr("scene 1");
-        for (int i = 9; i >= 0; i--) Partida.Correr(Partida.Colocar("Cuadrado", -4.5f + i, -4.5f));
-        for (int i = 8; i >= 0; i--) Partida.Correr(ClicDerecho(-4.5f + i, -4.5f));
+        for (int i = 0; i < 10; i++) Partida.Correr(Partida.Colocar("Cuadrado", -4.5f + i, -4.5f));
+        for (int i = 1; i < 10; i++) Partida.Correr(ClicDerecho(-4.5f + i, -4.5f));
         Partida.Correr("frames 30");
         Assert.Empty(Partida.Todos("Cuadrado(Clone)"));
         Assert.Single(ScriptStatic.scripStatic.Aguas);
