@@ -30,9 +30,8 @@ public class EmpujarCadaPunto : MonoBehaviour
                 rb.velocity = new Vector3(0, vel * 3, 0) ;
             }
         }
-        else
+        else if (collision.transform.GetComponent<Rigidbody2D>() != null)
         {
-            // Non-sand colliders must have a Rigidbody2D here, or the lookup returns nothing.
             vel = collision.transform.GetComponent<Rigidbody2D>().velocity.y;
             rb.velocity = new Vector3(0, vel, 0);
         }

@@ -273,11 +273,12 @@ public class PruebasObjetos
     {
         Partida.Nueva("Liquid", "LiquidSize");
         Partida.Correr("scene 1", "click Agua", "set Tamaño 3");
-        Partida.Correr(Partida.Clic(0, 0));
-        Partida.Correr("click Agua", "frames 2");
+        string salida = Partida.Correr(Partida.Clic(0, 0));
+        salida += Partida.Correr("click Agua", "frames 2");
         Partida.Correr(Partida.Colocar("Cuadrado", 0, 2));
         Rigidbody2D cuerpo = Uno("Cuadrado(Clone)").GetComponent<Rigidbody2D>();
-        string salida = Partida.Correr("push Cuadrado(Clone) 0 -20", "frames 12", "push Cuadrado(Clone) 0 0");
+        salida += Partida.Correr("push Cuadrado(Clone) 0 -20", "frames 12", "push Cuadrado(Clone) 0 0");
+        Assert.DoesNotContain("Exception", salida);
         Assert.Equal(-0.75f, cuerpo.gravityScale, 4);
         Assert.Contains("sound AguaSpriteShape(Clone): AguaSpriteShape golpe", salida);
         Assert.Contains(Partida.Todos("Punto: 4").Concat(Partida.Todos("Punto: 5")), p => p.GetComponent<Rigidbody2D>().velocity.y < 0);
