@@ -184,6 +184,7 @@ public static class Consola
                 case Rigidbody2D rb: linea.Append($" velocity {rb.velocity} gravity {Formato.N(rb.gravityScale)}"); break;
                 case Joint2D j: linea.Append($" {j.GetType().Name} to {(j.connectedBody == null ? "world" : j.connectedBody.name)}"); break;
                 case LineRenderer l: linea.Append(" line").Append(Puntos(l.positionCount, l.GetPosition)); break;
+                case EdgeCollider2D e: linea.Append(" edge").Append(Puntos(e.points.Length, i => e.transform.TransformPoint(e.points[i]))); break;
                 case SpriteShapeController s: linea.Append(" spline").Append(Puntos(s.spline.GetPointCount(), s.spline.GetPosition)); break;
             }
         }

@@ -443,11 +443,10 @@ public static class Escenas
         pelota.AddComponent<DragAndTrowpelota>();
 
         GameObject hueco = Objeto("CuadradoHueco");
-        hueco.transform.position = new Vector3(-3, -2, 0);
-        Objeto("AbajoDer", hueco.transform).transform.localPosition = new Vector3(1, -1, 0);
-        Objeto("AbajoIzq", hueco.transform).transform.localPosition = new Vector3(-1, -1, 0);
-        Objeto("ArribaIzq", hueco.transform).transform.localPosition = new Vector3(-1, 1, 0);
-        Objeto("ArribaDer", hueco.transform).transform.localPosition = new Vector3(1, 1, 0);
+        Objeto("AbajoDer", hueco.transform).transform.localPosition = new Vector3(-2, -3, 0);
+        Objeto("AbajoIzq", hueco.transform).transform.localPosition = new Vector3(-4, -3, 0);
+        Objeto("ArribaIzq", hueco.transform).transform.localPosition = new Vector3(-4, -1, 0);
+        Objeto("ArribaDer", hueco.transform).transform.localPosition = new Vector3(-2, -1, 0);
         hueco.AddComponent<CuadradohuecoShape>();
 
         GameObject hexagono = Objeto("Hexagono");

@@ -32,14 +32,13 @@ public class PruebasMuestras
         Assert.True(linea.loop);
         Assert.Equal(4, linea.positionCount);
         Partida.Igual(new Vector3(-2, -3, 0), linea.GetPosition(0));
-        EdgeCollider2D[] bordes = hueco.GetComponents<EdgeCollider2D>();
-        Partida.Igual(new Vector2(-1.9f, -3.1f), bordes[0].points[0]);
-        Partida.Igual(new Vector2(-2.1f, -2.9f), bordes[1].points[0]);
-        Partida.Igual(bordes[0].points[0], bordes[0].points[4]);
-        hueco.transform.GetChild(2).localPosition = new Vector3(-2, 2, 0);
+        string salida = Partida.Correr("show CuadradoHueco");
+        Assert.Contains(" edge (-1.9, -3.1) (-4.1, -3.1) (-4.1, -0.9) (-1.9, -0.9) (-1.9, -3.1)", salida);
+        Assert.Contains(" edge (-2.1, -2.9) (-3.9, -2.9) (-3.9, -1.1) (-2.1, -1.1) (-2.1, -2.9)", salida);
+        hueco.transform.GetChild(2).localPosition = new Vector3(-5, 0, 0);
         Partida.Correr("frames 1");
         Partida.Igual(new Vector3(-5, 0, 0), linea.GetPosition(2));
-        Partida.Igual(new Vector2(-5.1f, 0.1f), bordes[0].points[2]);
+        Assert.Contains(" edge (-1.9, -3.1) (-4.1, -3.1) (-5.1, 0.1) (-1.9, -0.9) (-1.9, -3.1)", Partida.Correr("show CuadradoHueco"));
 
         Spline spline = Partida.Componente<SpriteShapeController>("Forma").spline;
         Assert.False(spline.isOpenEnded);
