@@ -132,6 +132,9 @@ public class Colocador : MonoBehaviour
             }
         }
 
+        // While paused, clicks belong to the pause menu, so no tool acts on them.
+        if (juegoPausado) return;
+
         // Every matching flag spawns its object. ApagarResto clears the others, so normally only
         // one spawns.
         if (placing && Input.GetMouseButtonDown(0))

@@ -57,7 +57,7 @@ public class ColocarArena : MonoBehaviour
             tamañoPixel = screenWidth / PixelesPorLado;
         }
 
-        if(colocador.pDust || colocador.removing)
+        if((colocador.pDust || colocador.removing) && Time.timeScale > 0)
         {
 
             if(colocador.pDust)

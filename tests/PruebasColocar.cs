@@ -149,6 +149,18 @@ public class PruebasColocar
         Partida.Correr("key Escape", "frames 1", "click Reanudar");
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Partida.Uno("MenuPausa").activeSelf);
+
+        Partida.Nueva("Dust");
+        string[] pintar = { Partida.Raton(0, 0), "hold 0", "frames 2", "release 0", "frames 1" };
+        Partida.Correr("scene 1", "click Pelota", "key Escape", "frames 1");
+        Partida.Correr(Partida.Clic(0, 0));
+        Partida.Correr("click Polvo");
+        Partida.Correr(pintar);
+        Assert.Empty(Partida.Todos("Pelota(Clone)"));
+        Assert.Empty(Partida.Todos("1275"));
+        Partida.Correr("key Escape", "frames 1");
+        Partida.Correr(pintar);
+        Assert.Single(Partida.Todos("1275"));
     }
 
     [Fact]
