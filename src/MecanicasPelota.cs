@@ -29,7 +29,8 @@ public class MecanicasPelota : MonoBehaviour
     public bool ChoqueContraPelota;
     bool ChoqueContraPared;
     public float VelExplotar;
-    bool RecienSpawneado;
+    // True from the start, so a trigger before the first Update merges or splits nothing.
+    bool RecienSpawneado = true;
     float TempParaSeguir;
 
     // audios

@@ -123,6 +123,12 @@ public class PruebasObjetos
         Assert.Equal(2, piezas.Count);
         Assert.All(piezas, p => Assert.Equal(2 / 3f, p.transform.localScale.x, 4));
         Assert.All(piezas, p => Assert.Equal(-60f, p.GetComponent<Rigidbody2D>().velocity.x, 3));
+
+        Partida.Nueva();
+        Partida.Correr("scene 1");
+        Partida.Correr(Partida.Colocar("Pelota", -4.6f, 0));
+        Partida.Correr("frames 30", "push Centro 0 60", "frames 4", "push Centro 0 -60", "frames 1");
+        Assert.Equal(new[] { 2 / 3f, 2 / 3f }, Partida.Todos("Pelota(Clone)").Select(p => p.transform.localScale.x));
     }
 
     [Fact]
