@@ -190,6 +190,8 @@ public class MecanicasCuadrado : MonoBehaviour
             {
                 Calculado = false;
                 Achatar = false;
+                // The forced speed is no impact, so the next stage waits for a new hit.
+                VelDeImpacto = Vector2.zero;
                 // After the third stage the square is swapped for a rope at the original scale.
                 if (AchatadoUnaVez == 2)
                 {

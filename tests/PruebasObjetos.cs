@@ -182,6 +182,15 @@ public class PruebasObjetos
         Partida.Correr(Partida.Colocar("Cuadrado", 0, 0));
         Partida.Correr("frames 50", "push Cuadrado(Clone) 60 0", "frames 10");
         Partida.Igual(new Vector3(1, 1, 0), Uno("Cuadrado(Clone)").transform.localScale);
+
+        Partida.Nueva();
+        Partida.Correr("scene 1");
+        Partida.Correr(Partida.Colocar("Cuadrado", 4, 0));
+        Partida.Correr("frames 50", "push Cuadrado(Clone) 100 0", "frames 1");
+        // The wall stops the square, which then rests against it past the one-second cooldown.
+        for (int i = 0; i < 8; i++) Partida.Correr("push Cuadrado(Clone) 0 0", "frames 1");
+        Partida.Correr("frames 60");
+        Partida.Igual(new Vector3(0.8f, 1.5f, 0), Uno("Cuadrado(Clone)").transform.localScale);
     }
 
     static string[] ClicDerecho(float x, float y) => new[] { Partida.Raton(x, y), "hold 1", "frames 1", "release 1", "frames 30" };
