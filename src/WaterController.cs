@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -98,7 +99,7 @@ public class WaterController : MonoBehaviour
                 float aguaGravedad = Mathf.Clamp((pesoObjeto - gravedadBase) * 0.05f, -0.8f, 0.5f);
 
                 // Comprueba si el objeto ya está en la lista de objetos en el agua
-                if (!objectsInWater.Contains((objectRigidbody, aguaGravedad)))
+                if (!objectsInWater.Any(objeto => objeto.Item1 == objectRigidbody))
                 {
                     float vel = objectRigidbody.velocity.magnitude;
                     // A faster hit than the last one plays even while the cooldown is running.

@@ -305,6 +305,12 @@ public class PruebasObjetos
         Assert.Equal(0.5f, cuerpo.gravityScale, 4);
         Partida.Correr("push Cuadrado(Clone) 0 20", "frames 12");
         Assert.Equal(1f, cuerpo.gravityScale, 4);
+
+        // A body with two colliders enters once: its speed is halved once.
+        cuerpo.mass = 1;
+        cuerpo.gameObject.AddComponent<CircleCollider2D>();
+        Partida.Correr("push Cuadrado(Clone) 0 -20", "frames 12");
+        Assert.Equal(-10f, cuerpo.velocity.y, 3);
     }
 
     [Fact]
