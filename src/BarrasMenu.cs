@@ -12,7 +12,7 @@ public class BarrasMenu : MonoBehaviour
     public RectTransform Menu;
     float escala;
 
-    Vector2 escalaOriginal;
+    Vector3 escalaOriginal;
 
     void Start()
     {

@@ -87,6 +87,7 @@ public class PruebasMenu
         Partida.Igual(new Vector2(0, 1000), derecha.offsetMin);
         Partida.Igual(new Vector2(0, -1000), izquierda.offsetMax);
         Assert.Equal(720 / 1080f, Partida.Uno("Panel").transform.localScale.x, 4);
+        Assert.Equal(720 / 1080f, Partida.Uno("Panel").transform.localScale.z, 4);
     }
 
     [Fact]
