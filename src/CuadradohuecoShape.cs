@@ -67,6 +67,11 @@ public class CuadradohuecoShape : MonoBehaviour
                 esquinas[3].transform.position +new Vector3(medida,medida)*SetInvertir,
                 esquinas[0].transform.position +new Vector3(medida,-medida)*SetInvertir,
             };
+        // Edge collider points are local to this object, so the world points are brought into it.
+        for (int i = 0; i < puntos.Length; i++)
+        {
+            puntos[i] = transform.InverseTransformPoint(puntos[i]);
+        }
         return puntos;
     }
 }

@@ -267,7 +267,7 @@ namespace UnityEngine
             return padre is null ? local : padre.TransformPoint(local);
         }
 
-        internal Vector3 InverseTransformPoint(Vector3 point)
+        public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 enPadre = padre is null ? point : padre.InverseTransformPoint(point);
             return Dividir(rotLocal.Inversa * (enPadre - posLocal), escLocal);

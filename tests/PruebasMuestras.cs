@@ -39,6 +39,9 @@ public class PruebasMuestras
         Partida.Correr("frames 1");
         Partida.Igual(new Vector3(-5, 0, 0), linea.GetPosition(2));
         Assert.Contains(" edge (-1.9, -3.1) (-4.1, -3.1) (-5.1, 0.1) (-1.9, -0.9) (-1.9, -3.1)", Partida.Correr("show CuadradoHueco"));
+        hueco.transform.position = new Vector3(1, 0, 0);
+        Partida.Correr("frames 1");
+        Assert.Contains(" edge (-0.9, -3.1) (-3.1, -3.1) (-4.1, 0.1) (-0.9, -0.9) (-0.9, -3.1)", Partida.Correr("show CuadradoHueco"));
 
         Spline spline = Partida.Componente<SpriteShapeController>("Forma").spline;
         Assert.False(spline.isOpenEnded);
