@@ -282,7 +282,7 @@ public class CuadradoPadreMecanicas : MonoBehaviour
     private void ReemplazarPorAgua(float scaleCuadrado) 
     {   
         //Hacer Agua
-        Vector2 ScaleAgua = new Vector2(Ancho,scaleCuadrado)*CubosApilados;
+        Vector2 ScaleAgua = new Vector2(Ancho,scaleCuadrado*CubosApilados);
         // The liquid spans the whole width and rests on the floor, its height being one block per
         // stacked row.
         Vector2 posAgua = new Vector2(0,-Alto/2+ScaleAgua.y/2);
