@@ -12,8 +12,9 @@ public class BarraVolumen : MonoBehaviour
     void OnEnable()
     {
         sliderVol.value = ScriptStatic.scripStatic.VolumenGeneral;
-        // This runs on every enable, so each re-enable adds another listener and one change
-        // triggers several saves.
+        // This runs on every enable, so the listener of the last enable is removed first and one
+        // change saves once.
+        sliderVol.onValueChanged.RemoveAllListeners();
         sliderVol.onValueChanged.AddListener(v =>
         {
             Volumen = v;

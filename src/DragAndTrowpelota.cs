@@ -31,6 +31,8 @@ public class DragAndTrowpelota : MonoBehaviour
             // it with the button already held.
             if (Collider.OverlapPoint(MousePosition))
             {
+                // A new grab measures its speed from where the ball is now, not from an old drag.
+                if (!agarrado) posAnt = transform.position;
                 rb.isKinematic = true;
                 agarrado = true;
             }

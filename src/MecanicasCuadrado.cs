@@ -233,7 +233,7 @@ public class MecanicasCuadrado : MonoBehaviour
                 float volumenCalculado = (Y / VelAchatar);
                 if (volumenCalculado > Max)
                 {
-                    volumenCalculado *= Max;
+                    volumenCalculado = Max;
                 }
                 if (volumenCalculado > Max)
                 {

@@ -40,7 +40,7 @@ public class RomperAgarreAire : MonoBehaviour
         else
         {
             //si aprieta el click derecho
-            if (ClickDerecho) // click derecho
+            if (ClickDerecho && transform.GetComponent<HingeJoint2D>().connectedBody != null) // click derecho
             {
                 MousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 

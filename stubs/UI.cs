@@ -29,6 +29,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => acciones.Add(call);
 
+        public void RemoveAllListeners() => acciones.Clear();
+
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> a in acciones.ToArray()) a(arg0);
