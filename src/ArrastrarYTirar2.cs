@@ -236,7 +236,7 @@ public class ArrastrarYTirar2 : MonoBehaviour
             Collider.isTrigger = false;
         }
         rb = null;
-        pos = new Vector3(0, 0, 0);
+        pos = Vector3.zero;
         Collider = null;
         Cuerda = false; Pin = false; Arena = false;
     }

@@ -289,7 +289,7 @@ public class Colocador : MonoBehaviour
     void ColocarCosasNormales(GameObject Obj, float size)
     {
 
-        GameObject R = Instantiate(Obj, MousePosition, Quaternion.Euler(0, 0, 0));
+        GameObject R = Instantiate(Obj, MousePosition, Quaternion.identity);
         // The slider value becomes a uniform scale, so size is in world units relative to the
         // prefab.
         R.transform.localScale = new Vector2(size, size);

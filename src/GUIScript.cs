@@ -249,10 +249,10 @@ public class GUIScript : MonoBehaviour
     {
         GameObject SizeController = Botones.transform.GetChild(0).gameObject;
 
-        Botones.transform.rotation = Quaternion.Euler(0, 0, 0);
+        Botones.transform.rotation = Quaternion.identity;
         for (int i = 0; i < SizeController.transform.childCount; i++)
         {
-            SizeController.transform.GetChild(i).localRotation = Quaternion.Euler(0,0,0);
+            SizeController.transform.GetChild(i).localRotation = Quaternion.identity;
         }
         float sizeBoton = SizeController.transform.GetChild(0).GetComponent<RectTransform>().rect.height * SizeController.transform.GetChild(0).localScale.y;
         int cantidadBotones = SizeController.transform.childCount;

@@ -135,7 +135,7 @@ public class MecanicasCuadrado : MonoBehaviour
 
                 if (Mathf.Abs(VelDeImpacto.x) >= Mathf.Abs(VelDeImpacto.y))
                 {
-                    RotNueva = Quaternion.Euler(0, 0, 0);
+                    RotNueva = Quaternion.identity;
 
                     if (VelDeImpacto.x > 0)
                     {

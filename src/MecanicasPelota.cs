@@ -103,7 +103,7 @@ public class MecanicasPelota : MonoBehaviour
             // earlier, so the midpoint is still known.
             if (PelotaChoque == null)
             {
-                GameObject InstantiationP2 = Instantiate(PelotaPrefab, (transform.position + PosOtro) / 2, Quaternion.Euler(0, 0, 0));
+                GameObject InstantiationP2 = Instantiate(PelotaPrefab, (transform.position + PosOtro) / 2, Quaternion.identity);
                 InstantiationP2.gameObject.transform.localScale = new Vector3(EscalaNueva, EscalaNueva, 0);
                 InstantiationP2.transform.GetComponent<Rigidbody2D>().velocity = rb.velocity + velAgena * 2;
                 Destroy(transform.parent.gameObject);
@@ -241,8 +241,8 @@ public class MecanicasPelota : MonoBehaviour
 
 
 
-                GameObject InstantiationP1 = Instantiate(PelotaPrefab, Posic1, Quaternion.Euler(0, 0, 0));
-                GameObject InstantiationP2 = Instantiate(PelotaPrefab, Posic2, Quaternion.Euler(0, 0, 0));
+                GameObject InstantiationP1 = Instantiate(PelotaPrefab, Posic1, Quaternion.identity);
+                GameObject InstantiationP2 = Instantiate(PelotaPrefab, Posic2, Quaternion.identity);
                 InstantiationP1.transform.GetComponent<Rigidbody2D>().velocity = vel1;
                 InstantiationP2.transform.GetComponent<Rigidbody2D>().velocity = vel2;
                 InstantiationP1.transform.localScale = Scale;
