@@ -49,7 +49,7 @@ public class AdministrarArena : MonoBehaviour
         // Fills the list with nulls so every cell starts empty and can be indexed right away.
         PixelesColocados = new List<GameObject>(new GameObject[PixelesPorLado*PixelesPorLado]);
         Resolucion = PixelesPorLado;
-        TamañoPixel = PixelSize * 1;
+        TamañoPixel = PixelSize;
 
         // Reads the shared width after about one frame, so ScriptStatic has time to set it.
         Invoke("Ancho", Time.deltaTime);

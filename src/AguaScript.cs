@@ -29,8 +29,6 @@ public class AguaScript : MonoBehaviour
             // singleton ScriptStatic is reachable.
             GenerarAgua();
             Generado = true;
-            int width = Screen.width;
-            int height = Screen.height;
         }
     }
 

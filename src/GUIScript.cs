@@ -85,7 +85,6 @@ public class GUIScript : MonoBehaviour
     }
     public void ActivarTodosLosBotones()
     {
-        var cg = ScriptStatic.scripStatic.cargarGuardar;
         GameObject cubosCajas = Botones.transform.GetChild(0).gameObject;
         Button cuerda = cubosCajas.transform.GetChild(2).GetComponent<Button>();
         Button pin = cubosCajas.transform.GetChild(3).GetComponent<Button>();

@@ -314,7 +314,7 @@ public class Intento2Cuadradou : MonoBehaviour
 
             GameObject Padre = new GameObject("PadreCuadrado");
             transform.parent = Padre.transform;
-            var _audio = Padre.AddComponent<AudioSource>();
+            Padre.AddComponent<AudioSource>();
 
             var reproductor = Padre.AddComponent<Reproductor>();
             reproductor.Golpe = EngancharAudio;

@@ -235,10 +235,6 @@ public class MecanicasCuadrado : MonoBehaviour
                 {
                     volumenCalculado = Max;
                 }
-                if (volumenCalculado > Max)
-                {
-                    volumenCalculado = Max;
-                }
                 tempaudio = 0.1f;
                 reproductor.ReproducirAudio(1, volumenCalculado, true);
             }
