@@ -207,9 +207,9 @@ public class ConjuntodeTeclas : MonoBehaviour
         ScriptStatic.scripStatic.cargarGuardar.BorrarDatos();
     }
 
-    private void ComprobarTeclas(KeyCode[] listatelcas)
+    private void ComprobarTeclas(KeyCode[] listaTeclas)
     {
-        ListaTeclas = listatelcas;
+        ListaTeclas = listaTeclas;
         revisar = true;
         TeclaARevisar = 0;
     }

@@ -164,14 +164,14 @@ public class Intento2Cuadradou : MonoBehaviour
     void BuscarCuadradoMasCercano()
     {
 
-        float ANgulo = transform.eulerAngles.z;
-        var Collders = Physics2D.OverlapBoxAll(transform.position, transform.localScale * 1.5f, ANgulo);
+        float angulo = transform.eulerAngles.z;
+        var Colliders = Physics2D.OverlapBoxAll(transform.position, transform.localScale * 1.5f, angulo);
 
 
         float DistanciaMasCercana = float.PositiveInfinity;
-        if (Collders.Length > 1)
+        if (Colliders.Length > 1)
         {
-            foreach (var item in Collders)
+            foreach (var item in Colliders)
             {
                 float DistanciaActual = Vector3.Distance(transform.position, item.transform.position);
                 SpriteRenderer Sprite = item.GetComponent<SpriteRenderer>();
@@ -195,11 +195,11 @@ public class Intento2Cuadradou : MonoBehaviour
     }
     bool ComprobarPinRope()
     {
-        float ANgulo = transform.eulerAngles.z;
+        float angulo = transform.eulerAngles.z;
         // Probe box side is Ancho / 100, so a width of 10 gives a 0.1 × 0.1 box around the
         // pointer.
-        var Collders = Physics2D.OverlapBoxAll(MousePosition, new Vector2(ScriptStatic.scripStatic.Ancho / 100, ScriptStatic.scripStatic.Ancho / 100), ANgulo);
-        foreach (var item in Collders)
+        var Colliders = Physics2D.OverlapBoxAll(MousePosition, new Vector2(ScriptStatic.scripStatic.Ancho / 100, ScriptStatic.scripStatic.Ancho / 100), angulo);
+        foreach (var item in Colliders)
         {
             if (item.transform.tag == "Hueso Pin" || item.transform.tag == "Hueso Cuerda")
             {
@@ -218,10 +218,10 @@ public class Intento2Cuadradou : MonoBehaviour
     void CalcularNuevaPos(Vector3 PosDelOtro)
     {
         transform.rotation = CollDelOtro.transform.rotation;
-        var test = transform.GetComponent<Rigidbody2D>();
+        var rb = transform.GetComponent<Rigidbody2D>();
         // The Rigidbody2D rotation is set as well as the transform, so the physics step does not
         // put back the old angle.
-        test.rotation = CollDelOtro.transform.GetComponent<Rigidbody2D>().rotation;
+        rb.rotation = CollDelOtro.transform.GetComponent<Rigidbody2D>().rotation;
 
 
         float DistanciaY = PosDelOtro.y - transform.position.y;

@@ -58,18 +58,18 @@ public class ScriptStatic : MonoBehaviour
     //Cada agua nueva se compara con las de la lista, si tiene el mismo tamaño que una de ellas, las borra a las dos, si no, se guarda en la lista.
     public void NuevoAgua(GameObject AguaNueva, float Scale)
     {
-        bool condionBorrar = false;
+        bool condicionBorrar = false;
         (GameObject, float) aguaBorrar = (null, 0);
         foreach(var aguaIn in Aguas)
         {
             if (aguaIn.Item2 == Scale)
             {
-                condionBorrar = true;
+                condicionBorrar = true;
                 aguaBorrar = aguaIn;
                 break;
             }
         }
-        if (condionBorrar)
+        if (condicionBorrar)
         {
 
             Destroy(AguaNueva);
