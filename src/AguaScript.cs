@@ -46,10 +46,10 @@ public class AguaScript : MonoBehaviour
         GameObject aguaSpriteShape = Instantiate(ScriptStatic.scripStatic.AguaSpriteShape);
         aguaSpriteShape.transform.parent = Agua.transform;
 
-        for (int Button = 0; Button < CantDePuntos; Button++)
+        for (int i = 0; i < CantDePuntos; i++)
         {
             float posx;
-            if (Button == 0)
+            if (i == 0)
             {
                 posx = 0;
             }
@@ -57,23 +57,23 @@ public class AguaScript : MonoBehaviour
             {
                 // Spreads points evenly across the width; with 5 points and width 8 the step is 2,
                 // giving x = 0, 2, 4, 6, 8.
-                posx = (Ancho / (CantDePuntos - 1)) * Button;
+                posx = (Ancho / (CantDePuntos - 1)) * i;
             }
 
             float posy = Altura / 2;
 
-            PuntosDeAgua[Button] = new GameObject("Punto: " + Button.ToString());
+            PuntosDeAgua[i] = new GameObject("Punto: " + i.ToString());
             // Shifts x by half the width so the points span the centre, and places them on the top
             // edge at half the height.
-            PuntosDeAgua[Button].transform.position = transform.position + new Vector3(posx - (Ancho / 2), posy, 0);
-            PuntosDeAgua[Button].transform.parent = Agua.transform;
-            PuntosDeAgua[Button].transform.tag = "Punto";
+            PuntosDeAgua[i].transform.position = transform.position + new Vector3(posx - (Ancho / 2), posy, 0);
+            PuntosDeAgua[i].transform.parent = Agua.transform;
+            PuntosDeAgua[i].transform.tag = "Punto";
 
-            PuntosDeAgua[Button].AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+            PuntosDeAgua[i].AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
             // Radius slightly under half the spacing, so neighbouring triggers almost touch; width
             // 8 with 5 points gives 0.8 / 1.075 ≈ 0.744.
             float radio = (Ancho / CantDePuntos) / 2.15f;
-            CircleCollider2D cc = PuntosDeAgua[Button].AddComponent<CircleCollider2D>();
+            CircleCollider2D cc = PuntosDeAgua[i].AddComponent<CircleCollider2D>();
             cc.radius = radio;
             cc.isTrigger = true;
             // Shifts the trigger down by a bit less than its radius so it sits mostly below the
@@ -81,32 +81,32 @@ public class AguaScript : MonoBehaviour
             cc.offset = new Vector2(0, (-radio) / 1.15f);
         }
 
-        for (int Button = 0; Button < CantDePuntos; Button++)
+        for (int i = 0; i < CantDePuntos; i++)
         {
             // This first joint keeps default frequency and damping and has no connected body set
             // here.
-            PuntosDeAgua[Button].transform.AddComponent<SpringJoint2D>().autoConfigureConnectedAnchor = true;
+            PuntosDeAgua[i].transform.AddComponent<SpringJoint2D>().autoConfigureConnectedAnchor = true;
             SpringJoint2D sj;
 
             // End points get a single spring to their one neighbour; inner points get two, one per
             // side.
-            if (Button == 0)
+            if (i == 0)
             { //Primera Parte de la Agua
-                sj = PuntosDeAgua[Button].transform.AddComponent<SpringJoint2D>();
-                sj.connectedBody = PuntosDeAgua[Button + 1].transform.GetComponent<Rigidbody2D>();
+                sj = PuntosDeAgua[i].transform.AddComponent<SpringJoint2D>();
+                sj.connectedBody = PuntosDeAgua[i + 1].transform.GetComponent<Rigidbody2D>();
             }
-            else if (Button == CantDePuntos - 1)
+            else if (i == CantDePuntos - 1)
             {//Ultima Parte de la Agua
-                sj = PuntosDeAgua[Button].transform.AddComponent<SpringJoint2D>();
-                sj.connectedBody = PuntosDeAgua[Button - 1].transform.GetComponent<Rigidbody2D>();
+                sj = PuntosDeAgua[i].transform.AddComponent<SpringJoint2D>();
+                sj.connectedBody = PuntosDeAgua[i - 1].transform.GetComponent<Rigidbody2D>();
             }
             else
             {
-                sj = PuntosDeAgua[Button].transform.AddComponent<SpringJoint2D>();
-                sj.connectedBody = PuntosDeAgua[Button + 1].transform.GetComponent<Rigidbody2D>();
+                sj = PuntosDeAgua[i].transform.AddComponent<SpringJoint2D>();
+                sj.connectedBody = PuntosDeAgua[i + 1].transform.GetComponent<Rigidbody2D>();
 
-                SpringJoint2D sj2 = PuntosDeAgua[Button].transform.AddComponent<SpringJoint2D>();
-                sj2.connectedBody = PuntosDeAgua[Button - 1].transform.GetComponent<Rigidbody2D>();
+                SpringJoint2D sj2 = PuntosDeAgua[i].transform.AddComponent<SpringJoint2D>();
+                sj2.connectedBody = PuntosDeAgua[i - 1].transform.GetComponent<Rigidbody2D>();
                 sj2.frequency = frecuencia;
                 sj2.dampingRatio = damping;
             }
@@ -114,7 +114,7 @@ public class AguaScript : MonoBehaviour
             sj.frequency = frecuencia;
             sj.dampingRatio = damping;
             // Each point copies the vertical speed of whatever enters its trigger.
-            PuntosDeAgua[Button].AddComponent<EmpujarCadaPunto>();
+            PuntosDeAgua[i].AddComponent<EmpujarCadaPunto>();
         }
 
         // The renderer reads children by index, so the sprite shape instance must stay child 0 and

@@ -288,7 +288,7 @@ public class ArrastrarYTirar2 : MonoBehaviour
 
                 Collider2D[] ColliderCol = Physics2D.OverlapPointAll(MousePosition);
                 // Pieces of the same rope are excluded so a rope cannot be joined to itself.
-                Collider2D[] ColliderChiquito = Collider.transform.parent.GetComponentsInChildren<Collider2D>();
+                Collider2D[] CollidersDeLaCuerda = Collider.transform.parent.GetComponentsInChildren<Collider2D>();
 
                 Collider2D Tocado = null;
 
@@ -297,7 +297,7 @@ public class ArrastrarYTirar2 : MonoBehaviour
                 foreach (Collider2D col in ColliderCol)
                 {
                     bool esParte = false;
-                    foreach (Collider2D hijo in ColliderChiquito)
+                    foreach (Collider2D hijo in CollidersDeLaCuerda)
                     {
                         if (col == hijo)
                         {

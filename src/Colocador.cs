@@ -289,10 +289,10 @@ public class Colocador : MonoBehaviour
     void ColocarCosasNormales(GameObject Obj, float size)
     {
 
-        GameObject R = Instantiate(Obj, MousePosition, Quaternion.identity);
+        GameObject objeto = Instantiate(Obj, MousePosition, Quaternion.identity);
         // The slider value becomes a uniform scale, so size is in world units relative to the
         // prefab.
-        R.transform.localScale = new Vector2(size, size);
+        objeto.transform.localScale = new Vector2(size, size);
     }
 
     /// <summary>

@@ -133,8 +133,8 @@ public class ColocarArena : MonoBehaviour
                                         // (±2,0) and (0,±2).
                                         b = a-1;
                                         bvalor = 1;
-                                            bool aBool = false;
-                                        while(!aBool) //Calculos para realizar un circulo de píxeles
+                                            bool anilloCompleto = false;
+                                        while(!anilloCompleto) //Calculos para realizar un circulo de píxeles
                                         {
                                             // Radius 1 has no diagonal cells, so only its four
                                             // axis cells are placed.
@@ -157,7 +157,7 @@ public class ColocarArena : MonoBehaviour
                                                 ColocarPixel(PixelPonerArena + new Vector2(-b, 0)); //colocamos el pixel de la izquierda
                                                 ColocarPixel(PixelPonerArena + new Vector2(0, bvalor)); //colocamos el pixel de arriba
                                                 ColocarPixel(PixelPonerArena + new Vector2(0, -bvalor)); //colocamos el pixel de abajo
-                                                aBool = true;
+                                                anilloCompleto = true;
                                             }
                                             
                                         }
@@ -237,8 +237,8 @@ public class ColocarArena : MonoBehaviour
 
                                     b = a - 1;
                                     bvalor = 1;
-                                    bool aBool = false;
-                                    while (!aBool) //Calculos para realizar un circulo de píxeles
+                                    bool anilloCompleto = false;
+                                    while (!anilloCompleto) //Calculos para realizar un circulo de píxeles
                                     {
                                         if (a != 1 && b != a)
                                         {
@@ -259,7 +259,7 @@ public class ColocarArena : MonoBehaviour
                                             QuitarPixel(PixelABorrar + new Vector2(-b, 0)); //quitamos el pixel de la izquierda
                                             QuitarPixel(PixelABorrar + new Vector2(0, bvalor)); //quitamos el pixel de arriba
                                             QuitarPixel(PixelABorrar + new Vector2(0, -bvalor)); //quitamos el pixel de abajo
-                                            aBool = true;
+                                            anilloCompleto = true;
                                         }
 
                                     }

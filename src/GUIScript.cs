@@ -89,12 +89,12 @@ public class GUIScript : MonoBehaviour
         Button cuerda = cubosCajas.transform.GetChild(2).GetComponent<Button>();
         Button pin = cubosCajas.transform.GetChild(3).GetComponent<Button>();
         Button agua = cubosCajas.transform.GetChild(4).GetComponent<Button>();
-        Button quemable = cubosCajas.transform.GetChild(5).GetComponent<Button>();
+        Button polvo = cubosCajas.transform.GetChild(5).GetComponent<Button>();
         Button cambioZonaNoche = CambioDeZona.transform.GetChild(1).GetComponent<Button>();
         cuerda.interactable = true;
         pin.interactable = true;
         agua.interactable = true;
-        quemable.interactable = true;
+        polvo.interactable = true;
         cambioZonaNoche.interactable = true;
     }
     /// <summary>
@@ -110,7 +110,7 @@ public class GUIScript : MonoBehaviour
         Button cuerda = cubosCajas.transform.GetChild(2).GetComponent<Button>();
         Button pin = cubosCajas.transform.GetChild(3).GetComponent<Button>();
         Button agua = cubosCajas.transform.GetChild(4).GetComponent<Button>();
-        Button quemable = cubosCajas.transform.GetChild(5).GetComponent<Button>();
+        Button polvo = cubosCajas.transform.GetChild(5).GetComponent<Button>();
         Button cambioZonaNoche = CambioDeZona.transform.GetChild(1).GetComponent<Button>();
 
 
@@ -140,11 +140,11 @@ public class GUIScript : MonoBehaviour
         }
         if (cg.CargarDato("Dust"))
         {
-            quemable.interactable = true;
+            polvo.interactable = true;
         }
         else
         {
-            quemable.interactable = false;
+            polvo.interactable = false;
         }
         if (cg.CargarDato("BlackZone") == true)
         {

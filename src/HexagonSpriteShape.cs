@@ -28,7 +28,7 @@ public class HexagonSpriteShape : MonoBehaviour
 
             // Child 0 is not drawn; children from 1 map to spline index i + 1 after the two bottom
             // corners.
-            int PuntasDeAgua = transform.childCount;
+            int CantidadDePuntos = transform.childCount;
             Vector3 posPVI = new Vector3(transform.position.x - transform.localScale.x / 2, transform.position.y - transform.localScale.y / 2, 0);//Primer Vertice Inferior
             Vector3 posUVI = new Vector3(transform.position.x + transform.localScale.x / 2, transform.position.y - transform.localScale.y / 2, 0);//Ultimo Vertice Inferior
 
@@ -38,7 +38,7 @@ public class HexagonSpriteShape : MonoBehaviour
             spline.InsertPointAt(1, posPVI);
             spline.SetHeight(1, 0);
 
-            for (int Puntos = 1; Puntos < PuntasDeAgua; Puntos++)
+            for (int Puntos = 1; Puntos < CantidadDePuntos; Puntos++)
             {
                 // Logs each child name only on the first rebuild.
                 Debug.Log(transform.GetChild(Puntos).name);
@@ -52,11 +52,11 @@ public class HexagonSpriteShape : MonoBehaviour
         }
         else
         {
-            int PuntasDeAgua = transform.childCount;
+            int CantidadDePuntos = transform.childCount;
 
             // After the first frame only positions change, so existing spline points are moved
             // instead of rebuilt.
-            for (int Puntos = 1; Puntos < PuntasDeAgua; Puntos++)//Empieza en 1 ya que el punto 0 y 1 Son los del generador
+            for (int Puntos = 1; Puntos < CantidadDePuntos; Puntos++)//Empieza en 1 ya que el punto 0 y 1 Son los del generador
             {
                 spline.SetPosition(Puntos + 1, transform.GetChild(Puntos).position);
             }

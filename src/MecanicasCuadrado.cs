@@ -224,13 +224,13 @@ public class MecanicasCuadrado : MonoBehaviour
         }
         if (reproductor != null && collision.transform.tag != "Punto" && collision.transform.tag != "Arena")
         {
-            float Y = VelDeImpacto.magnitude;
-            if (tempaudio <= 0 && (Y) > 0.01f)
+            float velocidad = VelDeImpacto.magnitude;
+            if (tempaudio <= 0 && velocidad > 0.01f)
             {
                 float Max = volumen;
                 // Volume is impact speed over the threshold, capped at volumen (0.4); the sound
                 // repeats at most every 0.1 s.
-                float volumenCalculado = (Y / VelAchatar);
+                float volumenCalculado = (velocidad / VelAchatar);
                 if (volumenCalculado > Max)
                 {
                     volumenCalculado = Max;

@@ -155,7 +155,7 @@ public class MecanicasPelota : MonoBehaviour
 
                 // Dust is placed relative to ±Ancho/2 on the side the ball is on. The spread is
                 // 0.7 to 2.1 piece widths in from that edge.
-                float pos_ = ScriptStatic.scripStatic.Ancho / 2f;
+                float mitadAncho = ScriptStatic.scripStatic.Ancho / 2f;
 
                 if (Mathf.Abs(vel.x) > Mathf.Abs(vel.y))
                 {
@@ -165,13 +165,13 @@ public class MecanicasPelota : MonoBehaviour
 
                     if (transform.position.x > 0)
                     {
-                        Posic1 = new Vector3(pos_ - Scale.x * .7f * Random.Range(1, 4), pos.y + .6f * Scale.y + offsetY1, 0);
-                        Posic2 = new Vector3(pos_ - Scale.x * .7f * Random.Range(1, 4), pos.y - .6f * Scale.y - offsetY2, 0);
+                        Posic1 = new Vector3(mitadAncho - Scale.x * .7f * Random.Range(1, 4), pos.y + .6f * Scale.y + offsetY1, 0);
+                        Posic2 = new Vector3(mitadAncho - Scale.x * .7f * Random.Range(1, 4), pos.y - .6f * Scale.y - offsetY2, 0);
                     }
                     else
                     {
-                        Posic1 = new Vector3(-pos_ + Scale.x * .7f * Random.Range(1, 4), pos.y + .6f * Scale.y + offsetY1, 0);
-                        Posic2 = new Vector3(-pos_ + Scale.x * .7f * Random.Range(1, 4), pos.y - .6f * Scale.y - offsetY2, 0);
+                        Posic1 = new Vector3(-mitadAncho + Scale.x * .7f * Random.Range(1, 4), pos.y + .6f * Scale.y + offsetY1, 0);
+                        Posic2 = new Vector3(-mitadAncho + Scale.x * .7f * Random.Range(1, 4), pos.y - .6f * Scale.y - offsetY2, 0);
                     }
 
                 }
@@ -182,13 +182,13 @@ public class MecanicasPelota : MonoBehaviour
 
                     if (transform.position.y > 0)
                     {
-                        Posic1 = new Vector3(pos.x + .6f * Scale.x + offsetX1, pos_ - Scale.y * .7f * Random.Range(1, 4), 0);
-                        Posic2 = new Vector3(pos.x - .6f * Scale.x - offsetX2, pos_ - Scale.y * .7f * Random.Range(1, 4), 0);
+                        Posic1 = new Vector3(pos.x + .6f * Scale.x + offsetX1, mitadAncho - Scale.y * .7f * Random.Range(1, 4), 0);
+                        Posic2 = new Vector3(pos.x - .6f * Scale.x - offsetX2, mitadAncho - Scale.y * .7f * Random.Range(1, 4), 0);
                     }
                     else
                     {
-                        Posic1 = new Vector3(pos.x + .6f * Scale.x + offsetX1, -pos_ + Scale.y * .7f * Random.Range(1, 4), 0);
-                        Posic2 = new Vector3(pos.x - .6f * Scale.x - offsetX2, -pos_ + Scale.y * .7f * Random.Range(1, 4), 0);
+                        Posic1 = new Vector3(pos.x + .6f * Scale.x + offsetX1, -mitadAncho + Scale.y * .7f * Random.Range(1, 4), 0);
+                        Posic2 = new Vector3(pos.x - .6f * Scale.x - offsetX2, -mitadAncho + Scale.y * .7f * Random.Range(1, 4), 0);
                     }
                 }
             }
@@ -344,13 +344,13 @@ public class MecanicasPelota : MonoBehaviour
             // Punto, Arena and Agua make no impact sound.
             if (collision.transform.tag != "Punto" && collision.transform.tag != "Arena" && collision.transform.tag != "Agua")
             {
-                float vel = VelExplotar * 2 / Escala;
+                float velPartir = VelExplotar * 2 / Escala;
 
                 float Velo = rb.velocity.magnitude;
 
                 // Volume is speed over the wall-split threshold, capped at volMax. It reaches full
                 // volume at the speed that would split the ball.
-                float vol = Velo / vel;
+                float vol = Velo / velPartir;
 
                 if (vol > volMax)
                 {
