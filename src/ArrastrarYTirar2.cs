@@ -27,10 +27,10 @@ public class ArrastrarYTirar2 : MonoBehaviour
     {
         // Expects Paredes children ordered right wall, left wall, ceiling, floor; MousePos clamps
         // to them.
-        ParedD = Paredes.transform.GetChild(0).transform.gameObject;
-        ParedI = Paredes.transform.GetChild(1).transform.gameObject;
-        Techo = Paredes.transform.GetChild(2).transform.gameObject;
-        Suelo = Paredes.transform.GetChild(3).transform.gameObject;
+        ParedD = Paredes.transform.GetChild(0).gameObject;
+        ParedI = Paredes.transform.GetChild(1).gameObject;
+        Techo = Paredes.transform.GetChild(2).gameObject;
+        Suelo = Paredes.transform.GetChild(3).gameObject;
     }
     public MonoBehaviour ScriptParaCuerda;
     private bool ClickDerecho;
@@ -216,7 +216,7 @@ public class ArrastrarYTirar2 : MonoBehaviour
             Collider = Instantiate(ColliderArenaReal, MousePosition, Quaternion.identity);
             Collider.transform.name = "Pixel Temporal";
 
-            HuesoTocado = Collider.transform.gameObject;
+            HuesoTocado = Collider.gameObject;
             // Removing the copy's body keeps physics from moving it while it is set to the pointer
             // each step.
             Destroy(Collider.transform.GetComponent<Rigidbody2D>());
@@ -225,7 +225,7 @@ public class ArrastrarYTirar2 : MonoBehaviour
         {
             Collider = ColliderTocado;
             rb = Collider.transform.GetComponent<Rigidbody2D>();
-            HuesoTocado = Collider.transform.gameObject;
+            HuesoTocado = Collider.gameObject;
         }
     }
 
@@ -326,7 +326,7 @@ public class ArrastrarYTirar2 : MonoBehaviour
                     {
                         positionAnchorx = 0;
                     }
-                    if(Collider.transform.name == "bone_" + Collider.transform.parent.transform.childCount)
+                    if(Collider.transform.name == "bone_" + Collider.transform.parent.childCount)
                     {
                         positionAnchorx = 0.4f;
                     }

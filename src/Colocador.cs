@@ -326,7 +326,7 @@ public class Colocador : MonoBehaviour
                     else
                     {
 
-                        Destroy(objeto.gameObject);
+                        Destroy(objeto);
                         GetComponent<Reproductor>().ReproducirAudio(1, 0.6f, true);
                         finalizado = true;
 
@@ -361,7 +361,7 @@ public class Colocador : MonoBehaviour
                     else
                     {
                         GetComponent<Reproductor>().ReproducirAudio(1, 0.6f, true);
-                        ScriptStatic.scripStatic.NuevoAgua(objeto.gameObject, objeto.gameObject.transform.localScale.y);
+                        ScriptStatic.scripStatic.NuevoAgua(objeto, objeto.transform.localScale.y);
                         finalizado = true;
 
                     }
@@ -508,7 +508,7 @@ public class Colocador : MonoBehaviour
                 if (!consejoSquare)
                 {
                     desactivarOtrosConsejos();
-                    consejos.transform.GetChild(1).transform.gameObject.SetActive(true);
+                    consejos.transform.GetChild(1).gameObject.SetActive(true);
                     consejoSquare = true;
                 }
             }
@@ -530,7 +530,7 @@ public class Colocador : MonoBehaviour
         {
             if (ponerActive)
             {
-                imagen.transform.gameObject.SetActive(false);
+                imagen.gameObject.SetActive(false);
             }
             else
             {
@@ -574,7 +574,7 @@ public class Colocador : MonoBehaviour
                 if (!consejoRope)
                 {
                     desactivarOtrosConsejos();
-                    consejos.transform.GetChild(2).transform.gameObject.SetActive(true);
+                    consejos.transform.GetChild(2).gameObject.SetActive(true);
                     consejoRope = true;
                 }
             }
@@ -613,7 +613,7 @@ public class Colocador : MonoBehaviour
                 if (!consejoPin)
                 {
                     desactivarOtrosConsejos();
-                    consejos.transform.GetChild(3).transform.gameObject.SetActive(true);
+                    consejos.transform.GetChild(3).gameObject.SetActive(true);
                     consejoPin = true;
                 }
 

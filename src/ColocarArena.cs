@@ -425,7 +425,7 @@ public class ColocarArena : MonoBehaviour
                     if (tempaudio <= 0)
                     {
                         tempaudio = 0.05f;
-                        ScriptStatic.scripStatic.gameObject.transform.GetComponent<Reproductor>().ReproducirAudio(1, 0.2f, true);
+                        ScriptStatic.scripStatic.GetComponent<Reproductor>().ReproducirAudio(1, 0.2f, true);
                     }
 
                     Destroy(PadreArena.GetComponent<AdministrarArena>().PixelesColocados[NumPixeles].gameObject); //destruimos el pixel en esta posicion

@@ -57,7 +57,7 @@ public class ConjuntodeTeclas : MonoBehaviour
         {
             // Return here confirms the erase once the zone is already showing; it is checked
             // before the sequence so the same press does not also count as a sequence key.
-            if (ZonaBorrar.gameObject.activeSelf && Input.GetKeyDown(KeyCode.Return))
+            if (ZonaBorrar.activeSelf && Input.GetKeyDown(KeyCode.Return))
             {
                 BorrarTodoProgreso();
             }
@@ -90,7 +90,7 @@ public class ConjuntodeTeclas : MonoBehaviour
         {
             if (Input.GetKeyDown(KeyCode.Return))
             {
-                ZonaBorrar.gameObject.SetActive(true);
+                ZonaBorrar.SetActive(true);
                 // The shared source is stopped first so the erase prompt sound is not mixed with
                 // whatever was playing.
                 ScriptStatic.scripStatic.SourceUniversal.Stop();
@@ -170,7 +170,7 @@ public class ConjuntodeTeclas : MonoBehaviour
 
                     ScriptStatic.scripStatic.SourceUniversal.Stop();
                     GetComponent<Reproductor>().ReproducirEnUniversal(3, 0.5f, false);
-                    ZonaBorrar.gameObject.SetActive(true);
+                    ZonaBorrar.SetActive(true);
                 }
                 PorBorrar = false;
             }
@@ -203,7 +203,7 @@ public class ConjuntodeTeclas : MonoBehaviour
     {
         ScriptStatic.scripStatic.SourceUniversal.Stop();
         GetComponent<Reproductor>().ReproducirEnUniversal(2, 0.5f, false);
-        ZonaBorrar.gameObject.SetActive(false);
+        ZonaBorrar.SetActive(false);
         ScriptStatic.scripStatic.cargarGuardar.BorrarDatos();
     }
 

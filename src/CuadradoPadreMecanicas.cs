@@ -38,7 +38,7 @@ public class CuadradoPadreMecanicas : MonoBehaviour
             // destroyed.
             if (transform.childCount == 1) 
             {
-                transform.GetChild(0).gameObject.transform.parent = null;
+                transform.GetChild(0).parent = null;
                 reproductor.ReproducirEnUniversal(2,VolumenMax);
                 Destroy(gameObject);
             }

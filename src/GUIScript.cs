@@ -416,8 +416,8 @@ public class GUIScript : MonoBehaviour
     {
         RectTransform AnimacionAb = FakeBarraIzqAb;
         RectTransform AnimacionAr = FakeBarraDerAr;
-        AnimacionAb.transform.gameObject.SetActive(true);
-        AnimacionAr.transform.gameObject.SetActive(true);
+        AnimacionAb.gameObject.SetActive(true);
+        AnimacionAr.gameObject.SetActive(true);
         AnimacionAb.transform.position = BarraIzqAb.transform.position;
         AnimacionAb.transform.rotation = BarraIzqAb.transform.rotation;
         AnimacionAb.sizeDelta = BarraIzqAb.sizeDelta;

@@ -177,7 +177,7 @@ public class Intento2Cuadradou : MonoBehaviour
                 SpriteRenderer Sprite = item.GetComponent<SpriteRenderer>();
                 // Sprite is checked for null before its name is read, so colliders without a
                 // renderer are skipped.
-                if (item.transform.gameObject != transform.gameObject && DistanciaActual < DistanciaMasCercana && Sprite != null && Sprite.sprite.name == "Square")
+                if (item.gameObject != gameObject && DistanciaActual < DistanciaMasCercana && Sprite != null && Sprite.sprite.name == "Square")
                 {
                     DistanciaMasCercana = DistanciaActual;
                     CollDelOtro = item;
@@ -328,7 +328,7 @@ public class Intento2Cuadradou : MonoBehaviour
 
         // The other square records this one, which is how it knows which joints to remove when it
         // splits off later.
-        Otro.GetComponent<Intento2Cuadradou>().AsignarObjetoEnganchado(transform.gameObject);
+        Otro.GetComponent<Intento2Cuadradou>().AsignarObjetoEnganchado(gameObject);
 
         temp = 0.5f;
 
@@ -361,7 +361,7 @@ public class Intento2Cuadradou : MonoBehaviour
         var JointDe = transform.GetComponent<FixedJoint2D>();
         if (JointDe != null)
         {
-            JointDe.connectedBody.transform.GetComponent<Intento2Cuadradou>().CosasEnganchadas.Remove(transform.gameObject);
+            JointDe.connectedBody.transform.GetComponent<Intento2Cuadradou>().CosasEnganchadas.Remove(gameObject);
             Destroy(JointDe);
         }
 

@@ -104,7 +104,7 @@ public class MecanicasPelota : MonoBehaviour
             if (PelotaChoque == null)
             {
                 GameObject InstantiationP2 = Instantiate(PelotaPrefab, (transform.position + PosOtro) / 2, Quaternion.identity);
-                InstantiationP2.gameObject.transform.localScale = new Vector3(EscalaNueva, EscalaNueva, 0);
+                InstantiationP2.transform.localScale = new Vector3(EscalaNueva, EscalaNueva, 0);
                 InstantiationP2.transform.GetComponent<Rigidbody2D>().velocity = rb.velocity + velAgena * 2;
                 Destroy(transform.parent.gameObject);
             }
@@ -261,7 +261,7 @@ public class MecanicasPelota : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         rb = GetComponent<Rigidbody2D>();
-        float Escala = gameObject.transform.parent.transform.localScale.x;
+        float Escala = transform.parent.localScale.x;
 
         if (rb.velocity.magnitude > VelExplotar && !RecienSpawneado)
         {
@@ -308,19 +308,19 @@ public class MecanicasPelota : MonoBehaviour
 
                 if (collision.transform.parent != null)
                 {
-                    if (collision.transform.parent.gameObject.transform.GetComponent<SpriteRenderer>() != null)
+                    if (collision.transform.parent.GetComponent<SpriteRenderer>() != null)
                     {
                         // Another ball is recognised by its parent's sprite name "Pelota".
-                        if (collision.transform.parent.gameObject.transform.GetComponent<SpriteRenderer>().sprite.name == "Pelota" && !EsPropio)
+                        if (collision.transform.parent.GetComponent<SpriteRenderer>().sprite.name == "Pelota" && !EsPropio)
                         {
                             ChoqueContraPelota = true;
 
                             // The other ball's last child has to carry MecanicasPelota, because
                             // later code reads it from there.
-                            PelotaChoque = collision.transform.parent.gameObject.transform.GetChild(collision.transform.parent.gameObject.transform.childCount - 1).gameObject;
-                            EscalaPelotaChoque = collision.transform.parent.gameObject.transform.localScale.x;
+                            PelotaChoque = collision.transform.parent.GetChild(collision.transform.parent.childCount - 1).gameObject;
+                            EscalaPelotaChoque = collision.transform.parent.localScale.x;
                             velAgena = PelotaChoque.transform.GetComponent<Rigidbody2D>().velocity;
-                            EscalaYo = transform.parent.transform.localScale.x;
+                            EscalaYo = transform.parent.localScale.x;
                             PosOtro = PelotaChoque.transform.position;
 
                             // Merged scale is the larger scale plus half the smaller. For example,
@@ -365,9 +365,9 @@ public class MecanicasPelota : MonoBehaviour
                     TempAudios = 0.1f;
                     if (collision.transform.parent != null)
                     {
-                        if (collision.transform.parent.gameObject.transform.GetComponent<SpriteRenderer>() != null)
+                        if (collision.transform.parent.GetComponent<SpriteRenderer>() != null)
                         {
-                            if (collision.transform.parent.gameObject.transform.GetComponent<SpriteRenderer>().sprite.name == "Pelota")
+                            if (collision.transform.parent.GetComponent<SpriteRenderer>().sprite.name == "Pelota")
                             {
                                 // Ball-on-ball hits use a longer 0.3 s cooldown; other hits use
                                 // 0.1 s.
@@ -389,10 +389,10 @@ public class MecanicasPelota : MonoBehaviour
     void RellenarVariablesOtro()
     {
         PelotaChoque.transform.GetComponent<MecanicasPelota>().ChoqueContraPelota = true;
-        PelotaChoque.transform.GetComponent<MecanicasPelota>().PelotaChoque = transform.gameObject;
-        PelotaChoque.transform.GetComponent<MecanicasPelota>().EscalaPelotaChoque = transform.parent.gameObject.transform.localScale.x;
+        PelotaChoque.transform.GetComponent<MecanicasPelota>().PelotaChoque = gameObject;
+        PelotaChoque.transform.GetComponent<MecanicasPelota>().EscalaPelotaChoque = transform.parent.localScale.x;
         PelotaChoque.transform.GetComponent<MecanicasPelota>().velAgena = transform.GetComponent<Rigidbody2D>().velocity;
-        PelotaChoque.transform.GetComponent<MecanicasPelota>().EscalaYo = PelotaChoque.transform.parent.transform.localScale.x;
+        PelotaChoque.transform.GetComponent<MecanicasPelota>().EscalaYo = PelotaChoque.transform.parent.localScale.x;
         PelotaChoque.transform.GetComponent<MecanicasPelota>().PosOtro = transform.position;
 
         // Same rule as the trigger: the larger scale plus half the smaller, using the scales this

@@ -111,7 +111,7 @@ public class MecanicasPin : MonoBehaviour
                     if (ColliderTocado.transform.tag != "Hueso Cuerda" && ColliderTocado.transform.tag != "Paredes" && ColliderTocado.transform.tag != "Punto")
                     {
                         TocandoAlgo = true;
-                        RBAgeno = ColliderTocado.gameObject.transform.GetComponent<Rigidbody2D>();
+                        RBAgeno = ColliderTocado.GetComponent<Rigidbody2D>();
                     }
                 }
                 else

@@ -21,8 +21,8 @@ public class SpriteShapeAgua : MonoBehaviour
     {
         if (!VariablesInicializadas)
         {
-            spriteShapeController = transform.GetChild(0).transform.GetComponent<SpriteShapeController>();
-            spriteShapeRenderer = spriteShapeController.transform.gameObject.GetComponent<SpriteShapeRenderer>();
+            spriteShapeController = transform.GetChild(0).GetComponent<SpriteShapeController>();
+            spriteShapeRenderer = spriteShapeController.gameObject.GetComponent<SpriteShapeRenderer>();
 
             spline = spriteShapeController.spline;
             spline.isOpenEnded = false;
