@@ -57,7 +57,7 @@ public class ArenaCaida : MonoBehaviour
             }
 
             // The grain's name holds its grid index; MoverPixel keeps it current.
-            int NumPixel = (int.Parse(transform.name));
+            int NumPixel = int.Parse(transform.name);
                 // Invertidor -1 flips the move to (0, 1), so the grain rises instead.
                 if (administrarArena.ComprobarPixelEnDireccion(NumPixel, new Vector2(0, -1) * Invertidor))
                 {
@@ -294,7 +294,7 @@ public class ArenaCaida : MonoBehaviour
             Colision = transform.GetComponent<BoxCollider2D>();
         }
 
-        int NumPixel = (int.Parse(transform.name));
+        int NumPixel = int.Parse(transform.name);
 
         if (administrarArena.ComprobarPixelEnDireccion(NumPixel, new Vector2(InvX, InvY)))
         {

@@ -20,7 +20,7 @@ public class AudioHuesosCuerda : MonoBehaviour
         {
             temp = 0.3f;
             float maxVol = 0.5f;
-            var volumenCalculado = ((transform.GetComponent<Rigidbody2D>().velocity.magnitude / 40));
+            var volumenCalculado = transform.GetComponent<Rigidbody2D>().velocity.magnitude / 40;
             if (volumenCalculado > maxVol)
             {
                 volumenCalculado = maxVol;

@@ -124,7 +124,7 @@ public class Intento2Cuadradou : MonoBehaviour
                                 // A side matches when its endpoints lie within 0.3 of the other
                                 // square's side in reverse order, such as this square's bottom
                                 // edge against the other's top edge.
-                                if ((Vector3.Distance(lado.Item1, ladoColl.Item2) < DistanciaMax && Vector3.Distance(lado.Item2, ladoColl.Item1) < DistanciaMax))
+                                if (Vector3.Distance(lado.Item1, ladoColl.Item2) < DistanciaMax && Vector3.Distance(lado.Item2, ladoColl.Item1) < DistanciaMax)
                                 {
                                     //cambiar pos
                                     CalcularNuevaPos(CollDelOtro.transform.position);

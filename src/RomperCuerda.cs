@@ -122,7 +122,7 @@ public class RomperCuerda : MonoBehaviour
             pin.transform.localScale = gameObject.transform.localScale;
             // Each pin keeps its bone's velocity plus a random integer kick from −5 to 4 on each
             // axis.
-            pin.transform.GetComponent<Rigidbody2D>().velocity = Huesos[i].transform.GetComponent<Rigidbody2D>().velocity + (new Vector2(Random.Range(-5, 5), Random.Range(-5, 5)));
+            pin.transform.GetComponent<Rigidbody2D>().velocity = Huesos[i].transform.GetComponent<Rigidbody2D>().velocity + new Vector2(Random.Range(-5, 5), Random.Range(-5, 5));
             pin.transform.localScale = EscalaInicial;
         }
 
